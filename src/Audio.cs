@@ -73,7 +73,7 @@ public static class Audio
 		string[] files = Directory.GetFiles(Path.Combine(root, directory), "*.xnb", SearchOption.AllDirectories);
 		for (int i = 0; i < files.Length; i++)
 		{
-			files[i] = files[i].Substring(0, files[i].Length - 4);
+			files[i] = files[i].Substring(0, files[i].Length - 4).Replace('/', '\\');
 			files[i] = files[i].Remove(0, root.Length + 1);
 			string originalPath = files[i];
 			files[i] = files[i].Remove(0, directory.Length + 1);
@@ -94,9 +94,7 @@ public static class Audio
 			}
 			else
 			{
-				// Top-level files keep their case, while Play lowercases the name it looks up, so
-				// only lowercase top-level names can be found.
-				name = files[i];
+				name = files[i].ToLower();
 			}
 			
 			// Only the text before the first underscore is the sound name; the first file of a
@@ -228,7 +226,8 @@ public static class Audio
 	
 	public static bool IsPlaying (string name)
 	{
-		// The name is compared exactly as given, without the lowercasing that Play applies.
+		name = name.ToLower().Replace ('/', '\\');
+		
 		for (int j = 0; j < ActiveSoundsNames.Count; j++)
 		if (ActiveSoundsNames[j] == name)
 			return true;

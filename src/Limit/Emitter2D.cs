@@ -88,9 +88,8 @@ namespace Limit
                     return new Vector2(this.EmitterPosition.X + Maths.FastSin(p) * this.EmitterArgs.X, this.EmitterPosition.Y + Maths.FastCos(p) * this.EmitterArgs.Y);
                 case EmitterType.Line:
                     float t = Tools.Randomize.Float();
-                    // For a line, EmitterArgs is point B, used as an offset from A, not as an
-                    // absolute end point.
-                    return new Vector2(this.EmitterPosition.X + t * this.EmitterArgs.X, this.EmitterPosition.Y + t * this.EmitterArgs.Y);
+                    // For a line, EmitterArgs is point B; the spawn lies between A and B.
+                    return new Vector2(this.EmitterPosition.X + t * (this.EmitterArgs.X - this.EmitterPosition.X), this.EmitterPosition.Y + t * (this.EmitterArgs.Y - this.EmitterPosition.Y));
                 default:
                     return this.EmitterPosition;
             }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 using System.IO;
 
 using Tools;
@@ -154,7 +153,7 @@ namespace Limit
 				{
 					Audio.Play("laser1");
 					shootCooldown = ProjectileCooldown;
-					new Projectile (Space, Projectile, position, Space.Player);
+					new Projectile (Space, Projectile, position, Space.Player, false);
 				}
 			}
 			

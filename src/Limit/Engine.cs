@@ -7,13 +7,10 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Tools;
-using Screen;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using System.Timers;
 using System.Net;
 using System.IO;
-using Audio;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using System.Threading;
@@ -55,6 +52,8 @@ namespace Limit
         RenderTarget2D rendertarget;
         const string highscoreUrl = "http://scores.example/highscores/";
 		const string gamename = "typerlimit";
+        // The server's base URL can be pointed elsewhere with the HIGHSCORE_URL environment variable.
+        static readonly string highscoreBase = Environment.GetEnvironmentVariable("HIGHSCORE_URL") ?? highscoreUrl;
 
         // CAMERA
         public static Tools.SimpleCamera2D Cam;
@@ -164,6 +163,9 @@ namespace Limit
 
 		protected override void Update(GameTime gameTime)
 		{
+			kbLast = kb;
+			kb = Keyboard.GetState();
+
 			// Camera updates
 			Cam.UpdateControls(true, false, false, false);
 
@@ -297,7 +299,7 @@ namespace Limit
         /// <summary>
         /// Setting the time back to zero restarts the 75-frame fade in Draw.
         /// </summary>
-        public static void DrawCommandEntered(string cmd, bool valid)
+        public static void DrawCommandEntered(string cmd, bool valid = true)
         {
             cmdEnteredText = cmd;
 
@@ -344,7 +346,7 @@ namespace Limit
                 {
                     if (fetchScore)
                     {
-                        string url = "http://scores.example/highscores/index.php?showscores=typerlimit&getlist&limit=10&max";
+                        string url = highscoreBase + "index.php?showscores=" + gamename + "&getlist&limit=10&max";
 
                         string xml = GetWebResponse(url);
 
@@ -365,7 +367,7 @@ namespace Limit
 
                         highscoreper = "";
 
-                        url = "http://scores.example/highscores/index.php?showscores=typerlimit&getlist&best=" + GetName();
+                        url = highscoreBase + "index.php?showscores=" + gamename + "&getlist&best=" + GetName();
 
                         xml = GetWebResponse(url);
 
@@ -384,7 +386,7 @@ namespace Limit
                         // request does not trigger another fetch of the lists.
                         fetchScore = false;
 
-                        url = "http://scores.example/highscores/index.php?stats=typerlimit&name=" + GetName();
+                        url = highscoreBase + "index.php?stats=" + gamename + "&name=" + GetName();
 
                         xml = GetWebResponse(url);
 
@@ -427,7 +429,7 @@ namespace Limit
                     {
                         submitScore = false;
 
-                        string url = "http://scores.example/highscores/index.php?insertscore=typerlimit&version=" + VersionHS + "&mode=" + 0 + "&name=" + subName + "&score=" + subScore + "&custom=" + subCustom + "&time=" + subTime;
+                        string url = highscoreBase + "index.php?insertscore=" + gamename + "&version=" + VersionHS + "&mode=" + 0 + "&name=" + subName + "&score=" + subScore + "&custom=" + subCustom + "&time=" + subTime;
                         GetWebResponse(url);
                         
                         fetchScore = true;

@@ -172,10 +172,9 @@ namespace Limit
                         if(sp is Enemy)
                         {
                             var e = sp as Enemy;
-                            // Compares the raw command against the lowercase word, so a command
-                            // with capital letters never matches an enemy. Every enemy with the
-                            // same word gets its own shot.
-                            if (e.WordLower != null && e.WordLower == cmd)
+                            // The match ignores case. Every enemy with the same word gets its own
+                            // shot.
+                            if (e.WordLower != null && e.WordLower == cmd.ToLower())
                             {
                                 Audio.Play("laser1", 0, false);
                                 new Projectile(Space, ProjectileType.Laser, ShootPos(), e, true);

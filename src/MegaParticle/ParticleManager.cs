@@ -31,12 +31,11 @@ namespace MegaParticle
 
 
         /// <summary>
-        /// The velocity argument is not passed on, so every particle starts with zero velocity. The
-        /// texture must be set through Initialize first.
+        /// The texture must be set through Initialize first.
         /// </summary>
         public static void CreateParticle(Vector2 position, Vector2 velocity, float lifespan, Vector2 gravity, bool applyAirResistance, float dragCoefficient, bool applyWindResistance, Vector2 gustStrength, Vector2 gustDirection, Color color)
         {
-            Particles.Add(new Particle(_particleTexture, position, Vector2.Zero, lifespan, gravity, applyAirResistance, dragCoefficient, applyWindResistance, gustStrength, gustDirection, color));
+            Particles.Add(new Particle(_particleTexture, position, velocity, lifespan, gravity, applyAirResistance, dragCoefficient, applyWindResistance, gustStrength, gustDirection, color));
         }
 
         public static void RemoveParticle(Particle particle)

@@ -80,7 +80,7 @@ namespace Tools
         /// Divides out the current alpha and scales by the new one; the float constructor takes 0
         /// to 1. For example, (128,0,0,128) at 64 gives (64,0,0,64).
         /// </summary>
-        public static Color AlphaChange(Color SourceColor, byte AlphaValue)
+        public static Color AlphaChange(this Color SourceColor, byte AlphaValue)
         {
             float tR = (float)SourceColor.R / (float)SourceColor.A;
             float tG = (float)SourceColor.G / (float)SourceColor.A;

@@ -784,5 +784,22 @@ namespace Tools
             // and 0.5 goes halfway.
             source = new Vector3(source.X + (targ.X - source.X) * inertia, source.Y + (targ.Y - source.Y) * inertia, source.Z + (targ.Z - source.Z) * inertia);
         }
+
+        /// <summary>
+        /// The Bernstein basis polynomial of degree n: C(n, i) * t^i * (1 - t)^(n - i), and 0 for an i
+        /// outside 0..n. For example, n 2, i 1 and t 0.5 give 2 * 0.5 * 0.5 = 0.5.
+        /// </summary>
+        public static float BernsteinBasis(int n, int i, float t)
+        {
+            if (i < 0 || i > n)
+                return 0;
+
+            // C(n, i) built up one factor at a time; each step stays a whole number.
+            double binomial = 1;
+            for (int k = 1; k <= i; k++)
+                binomial = binomial * (n - i + k) / k;
+
+            return (float)(binomial * Math.Pow(t, i) * Math.Pow(1 - t, n - i));
+        }
     }
 }

@@ -78,7 +78,7 @@ namespace Tools
                 Vector2 brownian1 = Vector2.Zero;
                 for (int j = 0; j != points.Count; j++)
                 {
-                    var temp = Maths.BernsteinBasis(numPts - 1, j, u);
+                    var temp = Maths.BernsteinBasis(numPts, j, u);
                     brownian1 += new Vector2(
                         (temp * points[j].X),
                         (temp * points[j].Y));

@@ -2,11 +2,9 @@
 
 using System;
 using System.Windows.Forms;
-using Effects2D;
 using Microsoft.Xna.Framework;
 
 using Keys = Microsoft.Xna.Framework.Input.Keys;
-using Screen;
 
 #endregion
 
