@@ -171,13 +171,12 @@ namespace Tools
         }
 
         /// <summary>
-        /// Centers the scaled box on the old Min, not the old center. For example, (0,0,10,10) * 2
-        /// gives (-10,-10,20,20).
+        /// Scales the box about its centre. For example, (0,0,10,10) * 2 gives (-5,-5,20,20).
         /// </summary>
         public static AABB operator *(AABB value, float amount)
         {
-            return new AABB(value.Min.X - value.Width * amount / 2,
-                value.Min.Y - value.Height * amount / 2,
+            return new AABB(value.Min.X + value.Width * (1 - amount) / 2,
+                value.Min.Y + value.Height * (1 - amount) / 2,
                 value.Width * amount,
                 value.Height * amount);
         }

@@ -245,11 +245,11 @@ namespace Tools
             Vector2 moveVector = (directionVector * movespeed);
             // If we will travel over our target position then stop
             if ((source.X < target.X && source.X + moveVector.X > target.X) ||
-                (source.X > target.X && source.X + moveVector.X < target.X))
+                (source.X > target.X && source.X + moveVector.X < target.X) ||
+                (source.Y < target.Y && source.Y + moveVector.Y > target.Y) ||
+                (source.Y > target.Y && source.Y + moveVector.Y < target.Y))
                 return target - source;
 
-            // Overshoot is only tested on the X axis, so a purely vertical move can pass the
-            // target.
             return moveVector;
         }
 

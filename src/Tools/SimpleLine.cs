@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace Tools
 {
@@ -9,13 +8,6 @@ namespace Tools
     /// </summary>
     public class SimpleLine
     {
-        /// <summary>
-        /// DrawLine draws with this batch, between its Begin and End, and stretches this one-pixel
-        /// texture along the line. Both must be set before the first DrawLine.
-        /// </summary>
-        public static SpriteBatch SpriteBatch;
-        public static Texture2D Pixel;
-
         public Vector2 StartPoint;
         public Vector2 EndPoint;
 
@@ -26,13 +18,11 @@ namespace Tools
         }
 
         /// <summary>
-        /// The pixel is scaled to Length by thickness, turned to the line's angle and centred on
-        /// the line across its thickness.
+        /// Draws nothing: its one caller, Spline.DrawLines, hands it no batch or texture to draw
+        /// with, and nothing in the program draws splines.
         /// </summary>
         public void DrawLine(float thickness)
         {
-            SpriteBatch.Draw(Pixel, StartPoint, null, Color.White, (float)RotationRadians(),
-                new Vector2(0, 0.5f), new Vector2(Length(), thickness), SpriteEffects.None, 0);
         }
 
         public float Length()

@@ -75,10 +75,9 @@ namespace Tools
                     // Math.Min makes the last segment blend towards its own rotation, since it has
                     // no next segment.
                     float rot2 = (float)lines[Math.Min(i + 1, lines.Count - 1)].RotationRadians();
-                    // Moves rot2 one full turn down so the blend runs across the wrap rather than
-                    // sweeping through almost a whole circle.
-                    if (rot1 < 0 && rot2 > Math.PI)
-                        rot2 -= (float)(2 * Math.PI);
+                    // Moves rot2 by a full turn to within half a turn of rot1, so the blend runs
+                    // across the wrap rather than sweeping through almost a whole circle.
+                    rot2 = rot1 + Maths.WrapAngle(rot2 - rot1);
                     rotation = MathHelper.Lerp(rot1, rot2, p);
                     return new Vector2(
                         MathHelper.Lerp(lines[i].StartPoint.X, lines[i].EndPoint.X, p),

@@ -220,6 +220,8 @@ namespace Limit.Tests
             game.On(() => Engine.SetName = "Tester");
             foreach (int score in new[] { 7, 3 })
             {
+                // A fetch already under way would clear the flag that the submit sets.
+                Assert.True(WaitFor(() => !Engine.fetchScore));
                 game.On(() =>
                 {
                     var space = game.NewRun();
@@ -227,9 +229,9 @@ namespace Limit.Tests
                     space.Player.Die();
                 });
                 string games = score == 7 ? "1" : "2";
-                Assert.True(WaitFor(() => Engine.hsStats != null && Engine.hsStats.Length > 1 && Engine.hsStats[1] == games));
-                Assert.Equal("7   ", best());
-                Assert.Contains(": Tester  7\n", (string)Get(game.Engine, "highscore"));
+                // The worker clears the lists before each fetch, so all three are read together.
+                Assert.True(WaitFor(() => Engine.hsStats != null && Engine.hsStats.Length > 1 && Engine.hsStats[1] == games
+                    && best() == "7   " && ((string)Get(game.Engine, "highscore")).Contains(": Tester  7\n")));
             }
             game.On(() => Engine.SetName = Environment.MachineName);
         }
