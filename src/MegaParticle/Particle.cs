@@ -18,8 +18,6 @@ namespace MegaParticle
         Vector2 _gustDirection;
         Color _color;
 
-        public Vector2 Position { get { return _position; } }
-
         /// <summary>
         /// The lifespan counts updates, not seconds.
         /// </summary>

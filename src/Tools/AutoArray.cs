@@ -106,7 +106,7 @@ namespace Tools
             if (resized && OnAddResize != null)
                 OnAddResize(ref Data, free.Index, data.Length);
             else if (OnAdd != null)
-                OnAdd(ref data, free.Index, data.Length);
+                OnAdd(ref Data, free.Index, data.Length);
 
             return free.Index;
         }
@@ -209,7 +209,7 @@ namespace Tools
             if (endSpotIndex < 0)
                 return Data.Length;
             else
-                return freeBlocks[endSpotIndex].LastIndex;
+                return freeBlocks[endSpotIndex].Index;
         }
 
         /// <summary>

@@ -42,10 +42,10 @@ namespace Tools
                 vertices[i].Normal = Vector3.UnitZ;
 
                 vertices[i].Position *= size;
-                // Texture coordinates scale with size, so the texture repeats instead of
-                // stretching. Size 10 gives coordinates 0 to 10, which is ten repeats across 20
-                // units.
-                vertices[i].TextureCoordinate *= size;
+                // Texture coordinates scale with size * texScale, so the texture repeats instead
+                // of stretching. Size 10 at texScale 1 gives coordinates 0 to 10, which is ten
+                // repeats across 20 units.
+                vertices[i].TextureCoordinate *= size * texScale;
             }
 
             // Both triangles run clockwise when seen from +Z. The default CullCounterClockwise

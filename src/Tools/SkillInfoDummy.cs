@@ -40,8 +40,6 @@ namespace Tools
             // Keeps only the bare file name for backup names: "World/Skills.cs" becomes "Skills".
             fileName = sourceFilePath.Replace('/', '\\');
             int j = fileName.LastIndexOf('\\');
-            if (j < 0)
-                j = 0;
             fileName = fileName.Substring(j + 1);
             int k = fileName.LastIndexOf('.');
             if (k < 0)
@@ -133,8 +131,6 @@ namespace Tools
                                 subString(startIndex, endIndex - startIndex);
                                 file = file.Remove(startIndex, endIndex - startIndex);
                                 file = file.Insert(startIndex, PropertyValue);
-
-                                subString(Math.Max(0, i + j - 100), 300);
                                 return true;
                             }
                         }
@@ -148,9 +144,10 @@ namespace Tools
             // If no initializer matches, a new one holding DefaultProperty is placed after the
             // "};" that follows the last "new ClassName(" found.
             int EndIdx = file.IndexOf("};", ConstructorIndex) + 2;
-            file = file.Insert(EndIdx, "\r\n            " + prefix + constructorParameterMatch + ")\r\n            {\r\n                " + DefaultProperty + ",\r\n            };");
-            // Passing false stops a second round of appending when the recursive call tries again.
-            if (writeDefaultIfNeeded && SetProperty(ref file, ClassName, constructorParameterMatch, PropertyName, PropertyValue, DefaultProperty, false))
+            file = file.Insert(EndIdx, "\r\n            " + prefix + constructorParameterMatch + "\r\n            {\r\n                " + DefaultProperty + ",\r\n            };");
+            // Passing false stops a second round of appending when the recursive call tries again;
+            // the match goes back without the ")" that the call adds again.
+            if (writeDefaultIfNeeded && SetProperty(ref file, ClassName, constructorParameterMatch.Remove(constructorParameterMatch.Length - 1), PropertyName, PropertyValue, DefaultProperty, false))
                 return true;
             else
                 return false;
@@ -191,7 +188,7 @@ namespace Tools
         {
             // The match string takes the form "EnumName.Value", which is the first constructor
             // argument in the source.
-            base.SetProperty(enumName + "." + skill, Property, Value, saveOnSuccess);
+            base.SetProperty(enumName + "." + skill, Property, Value.ToString(), ConversionType.Float, saveOnSuccess);
         }
         public void SetEnumProperty(ENUM skill, string Property, string Value, ConversionType valueType = ConversionType.Exact, bool saveOnSuccess = true)
         {

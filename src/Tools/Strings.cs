@@ -140,13 +140,14 @@ namespace Tools
 						if (Font.MeasureString(curLine + " " + subparts[j]).X > pageWidthInPixels)
 						{
 							modifiedText += curLine + "\n";
-							curLine = subparts[j] + " ";
+							curLine = "";
 						}
-						else if (j == subparts.Length - 1)  //last one
+						if (j == subparts.Length - 1)  //last one
 						{
-							// The final word goes straight onto the current line and curLine is
-							// not cleared, so it carries into the next overlong row.
+							// The final word ends the row, and curLine is cleared for the next
+							// overlong row.
 							modifiedText += curLine + subparts[subparts.Length - 1] + "\n";
+							curLine = "";
 						}
 						else
 						{
@@ -165,9 +166,9 @@ namespace Tools
 		{
 			string wholeName = obj.ToString();
 			int LastIndexOfPeriod = wholeName.LastIndexOf('.');
-			// The result keeps the leading period; with no period, LastIndexOf gives -1 and
-			// Substring throws.
-			return wholeName.Substring(LastIndexOfPeriod, wholeName.Length - LastIndexOfPeriod);
+			// The text after the last period; with no period, LastIndexOf gives -1 and the whole
+			// name is returned.
+			return wholeName.Substring(LastIndexOfPeriod + 1);
 		}
 
 		public static int CountChars(string input, char Char)
@@ -278,8 +279,8 @@ namespace Tools
 
 		public static char[] NewLine = { '\r', '\n' };
 		/// <summary>
-		/// Writes into target while reading original, so target must begin empty; inserted line
-		/// breaks shift target positions ahead of i.
+		/// Writes into target while reading original, so target must begin empty; breaks go at
+		/// target's own positions, which inserted line breaks have moved ahead of i.
 		/// </summary>
 		public static void WrapWord(StringBuilder original, StringBuilder target, SpriteFont font, Rectangle bounds, float scale)
 		{
@@ -307,7 +308,7 @@ namespace Tools
 						if (char.IsWhiteSpace(character))
 						{
 							// Add line break.
-							target.Insert(i, NewLine);
+							target.Append(NewLine);
 
 							// Reset states.
 							currentLineWidth = 0.0f;
@@ -356,9 +357,7 @@ namespace Tools
 			var words = text.Split(' ');
 			foreach (var word in words)
 			{
-				// Length() of the measured vector includes height, so lines break slightly before
-				// the pixel width.
-				if (font.MeasureString(tmp + word).Length() > width)
+				if (font.MeasureString(tmp + word).X > width)
 				{
 					done += tmp + '\n';
 					tmp = string.Empty;

@@ -172,9 +172,9 @@ namespace Tools
         {
             if (toTime.totalSeconds > fromTime.totalSeconds)
                 return toTime.totalSeconds - fromTime.totalSeconds;
-            // Equal times count as a full day and return MaxSeconds rather than 0. An earlier
-            // toTime wraps past midnight.
-            return MaxSeconds - fromTime.totalSeconds + toTime.totalSeconds;
+            // Equal times count as a full day (86400 seconds) rather than 0. An earlier toTime
+            // wraps past midnight.
+            return MaxSeconds + 1 - fromTime.totalSeconds + toTime.totalSeconds;
         }
 
         public static TimeOfDay Lerp(TimeOfDay fromTime, TimeOfDay toTime, float phase)
@@ -185,9 +185,9 @@ namespace Tools
             // at 0.3 adds (int)(9600 * 0.3) = 2880 seconds to 46800, giving 13:48:00.
             float differenceSeconds = toTime.totalSeconds - fromTime.totalSeconds;
             if (differenceSeconds < 0)
-                differenceSeconds = MaxSeconds + differenceSeconds;
+                differenceSeconds = MaxSeconds + 1 + differenceSeconds;
             // The modulo brings a result that passed midnight back inside one day.
-            return new TimeOfDay((fromTime.totalSeconds + (int)(differenceSeconds * phase)) % MaxSeconds);
+            return new TimeOfDay((fromTime.totalSeconds + (int)(differenceSeconds * phase)) % (MaxSeconds + 1));
         }
 
         public static float InvertLerp(TimeOfDay fromTime, TimeOfDay toTime, TimeOfDay phaseTime)
@@ -198,9 +198,9 @@ namespace Tools
 
             // Times before fromTime are moved into the following day, so a span like 23:00 to
             // 01:00 can be measured. The fields are changed only on local copies.
-            if (toTime.totalSeconds < fromTime.totalSeconds) toTime.totalSeconds += MaxSeconds;
+            if (toTime.totalSeconds < fromTime.totalSeconds) toTime.totalSeconds += MaxSeconds + 1;
 
-            if (phaseTime.totalSeconds < fromTime.totalSeconds) phaseTime.totalSeconds += MaxSeconds;
+            if (phaseTime.totalSeconds < fromTime.totalSeconds) phaseTime.totalSeconds += MaxSeconds + 1;
 
             // Times at or past the end clamp to 1, so the result stays in the range 0 to 1.
             if (phaseTime.totalSeconds >= toTime.totalSeconds) return 1f;
@@ -214,8 +214,8 @@ namespace Tools
         /// </summary>
         public static bool IsLater(TimeOfDay time, TimeOfDay than, TimeOfDay zero)
         {
-            if (time.totalSeconds < zero.totalSeconds) time.totalSeconds += MaxSeconds;
-            if (than.totalSeconds < zero.totalSeconds) than.totalSeconds += MaxSeconds;
+            if (time.totalSeconds < zero.totalSeconds) time.totalSeconds += MaxSeconds + 1;
+            if (than.totalSeconds < zero.totalSeconds) than.totalSeconds += MaxSeconds + 1;
 
             int difference = time.totalSeconds - than.totalSeconds;
 
@@ -226,8 +226,8 @@ namespace Tools
 
         public static bool IsLaterOrEqual(TimeOfDay time, TimeOfDay than, TimeOfDay zero)
         {
-            if (time.totalSeconds < zero.totalSeconds) time.totalSeconds += MaxSeconds;
-            if (than.totalSeconds < zero.totalSeconds) than.totalSeconds += MaxSeconds;
+            if (time.totalSeconds < zero.totalSeconds) time.totalSeconds += MaxSeconds + 1;
+            if (than.totalSeconds < zero.totalSeconds) than.totalSeconds += MaxSeconds + 1;
 
             int difference = time.totalSeconds - than.totalSeconds;
 

@@ -98,7 +98,6 @@ namespace Microsoft.Xna.Framework
     {
         public DrawableGameComponent(Game game) : base(game) { }
 
-        public GraphicsDevice GraphicsDevice { get { return Game.GraphicsDevice; } }
         public bool Visible { get; set; } = true;
 
         public override void Initialize()

@@ -101,7 +101,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Draw(Texture2D texture, Vector2 position, Color color) { }
         public void Draw(Texture2D texture, Rectangle destination, Color color) { }
         public void Draw(Texture2D texture, Vector2 position, Rectangle? source, Color color) { }
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? source, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth) { }
         public void Draw(Texture2D texture, Vector2 position, Rectangle? source, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth) { }
 
         public void DrawString(SpriteFont font, string text, Vector2 position, Color color) { }

@@ -49,7 +49,6 @@ namespace Microsoft.Xna.Framework.Input
 
     public struct GamePadState
     {
-        public bool IsConnected { get { return false; } }
         public GamePadThumbSticks ThumbSticks { get { return new GamePadThumbSticks(); } }
     }
 

@@ -9,21 +9,11 @@ namespace Microsoft.Xna.Framework
         public const float Pi = (float)Math.PI;
         public const float TwoPi = (float)(Math.PI * 2);
         public const float PiOver2 = (float)(Math.PI / 2);
-        public const float PiOver4 = (float)(Math.PI / 4);
 
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Lerp(float a, float b, float amount) { return a + (b - a) * amount; }
         public static float ToRadians(float degrees) { return degrees * Pi / 180f; }
-        public static float ToDegrees(float radians) { return radians * 180f / Pi; }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Distance(float a, float b) { return Math.Abs(a - b); }
-        public static float WrapAngle(float angle)
-        {
-            angle = (float)Math.IEEERemainder(angle, TwoPi);
-            return angle <= -Pi ? angle + TwoPi : angle > Pi ? angle - TwoPi : angle;
-        }
 
         public static float SmoothStep(float a, float b, float amount)
         {
@@ -44,12 +34,9 @@ namespace Microsoft.Xna.Framework
         public float X, Y;
 
         public Vector2(float x, float y) { X = x; Y = y; }
-        public Vector2(float value) { X = Y = value; }
 
         public static Vector2 Zero { get { return new Vector2(0, 0); } }
         public static Vector2 One { get { return new Vector2(1, 1); } }
-        public static Vector2 UnitX { get { return new Vector2(1, 0); } }
-        public static Vector2 UnitY { get { return new Vector2(0, 1); } }
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y); }
         public float LengthSquared() { return X * X + Y * Y; }
@@ -59,9 +46,6 @@ namespace Microsoft.Xna.Framework
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).Length(); }
         public static float DistanceSquared(Vector2 a, Vector2 b) { return (a - b).LengthSquared(); }
         public static float Dot(Vector2 a, Vector2 b) { return a.X * b.X + a.Y * b.Y; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
-        public static Vector2 Min(Vector2 a, Vector2 b) { return new Vector2(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y)); }
-        public static Vector2 Max(Vector2 a, Vector2 b) { return new Vector2(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y)); }
         public static Vector2 Transform(Vector2 v, Matrix m)
         {
             return new Vector2(v.X * m.M11 + v.Y * m.M21 + m.M41, v.X * m.M12 + v.Y * m.M22 + m.M42);
@@ -73,7 +57,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.X * b.X, a.Y * b.Y); }
         public static Vector2 operator *(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
         public static Vector2 operator *(float s, Vector2 a) { return new Vector2(a.X * s, a.Y * s); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.X / b.X, a.Y / b.Y); }
         public static Vector2 operator /(Vector2 a, float s) { return new Vector2(a.X / s, a.Y / s); }
         public static bool operator ==(Vector2 a, Vector2 b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -98,14 +81,9 @@ namespace Microsoft.Xna.Framework
 
         public float Length() { return (float)Math.Sqrt(X * X + Y * Y + Z * Z); }
         public void Normalize() { float l = Length(); X /= l; Y /= l; Z /= l; }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 
-        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.X, -a.Y, -a.Z); }
         public static Vector3 operator *(Vector3 a, float s) { return new Vector3(a.X * s, a.Y * s, a.Z * s); }
-        public static Vector3 operator *(float s, Vector3 a) { return a * s; }
-        public static Vector3 operator /(Vector3 a, float s) { return new Vector3(a.X / s, a.Y / s, a.Z / s); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 
@@ -137,13 +115,10 @@ namespace Microsoft.Xna.Framework
 
         public Rectangle(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
 
-        public static Rectangle Empty { get { return new Rectangle(); } }
         public int Left { get { return X; } }
         public int Right { get { return X + Width; } }
         public int Top { get { return Y; } }
         public int Bottom { get { return Y + Height; } }
-        public Point Location { get { return new Point(X, Y); } }
-        public Point Center { get { return new Point(X + Width / 2, Y + Height / 2); } }
 
         /// <summary>Grows the rectangle by the amounts on every side; fractions are cut off.</summary>
         public void Inflate(float horizontal, float vertical)
@@ -153,9 +128,7 @@ namespace Microsoft.Xna.Framework
         }
 
         public bool Contains(int x, int y) { return x >= X && x < X + Width && y >= Y && y < Y + Height; }
-        public bool Contains(Point p) { return Contains(p.X, p.Y); }
         public bool Contains(Vector2 v) { return v.X >= X && v.X < X + Width && v.Y >= Y && v.Y < Y + Height; }
-        public bool Intersects(Rectangle r) { return r.Left < Right && Left < r.Right && r.Top < Bottom && Top < r.Bottom; }
 
         public static bool operator ==(Rectangle a, Rectangle b) { return a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height; }
         public static bool operator !=(Rectangle a, Rectangle b) { return !(a == b); }
@@ -177,22 +150,10 @@ namespace Microsoft.Xna.Framework
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public Color(float r, float g, float b, float a)
             : this((int)Math.Round(r * 255), (int)Math.Round(g * 255), (int)Math.Round(b * 255), (int)Math.Round(a * 255)) { }
-        public Color(Vector3 v) : this(v.X, v.Y, v.Z) { }
         public Color(Color color, float alpha) : this(color.R, color.G, color.B, (int)Math.Round(MathHelper.Clamp(alpha, 0, 1) * 255)) { }
 
         static byte ClampByte(int v) { return (byte)(v < 0 ? 0 : v > 255 ? 255 : v); }
 
-        public Vector3 ToVector3() { return new Vector3(R / 255f, G / 255f, B / 255f); }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            return new Color((int)MathHelper.Lerp(a.R, b.R, t), (int)MathHelper.Lerp(a.G, b.G, t), (int)MathHelper.Lerp(a.B, b.B, t), (int)MathHelper.Lerp(a.A, b.A, t));
-        }
-
-        public static Color operator *(Color c, float s)
-        {
-            return new Color((int)(c.R * s), (int)(c.G * s), (int)(c.B * s), (int)(c.A * s));
-        }
 
         public static bool operator ==(Color a, Color b) { return a.R == b.R && a.G == b.G && a.B == b.B && a.A == b.A; }
         public static bool operator !=(Color a, Color b) { return !(a == b); }
@@ -201,7 +162,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode() { return R | (G << 8) | (B << 16) | (A << 24); }
         public override string ToString() { return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}"; }
 
-        public static Color Transparent { get { return new Color(0, 0, 0, 0); } }
         public static Color White { get { return new Color(255, 255, 255); } }
         public static Color Black { get { return new Color(0, 0, 0); } }
         public static Color Red { get { return new Color(255, 0, 0); } }
@@ -234,7 +194,6 @@ namespace Microsoft.Xna.Framework
             var m = Identity; m.M41 = x; m.M42 = y; m.M43 = z; return m;
         }
         public static Matrix CreateScale(float s) { return CreateScale(s, s, s); }
-        public static Matrix CreateScale(Vector3 s) { return CreateScale(s.X, s.Y, s.Z); }
         public static Matrix CreateScale(float x, float y, float z)
         {
             var m = Identity; m.M11 = x; m.M22 = y; m.M33 = z; return m;

@@ -69,15 +69,16 @@ namespace Limit.Tests
             for (int i = 0; i < 2; i++)
                 ParticleManager.CreateParticle(Vector2.Zero, Vector2.Zero, 10, Vector2.Zero, false, 0, false, Vector2.Zero, Vector2.Zero, Color.White);
             Particle moving = ParticleManager.Particles[0], queued = ParticleManager.Particles[1], staying = ParticleManager.Particles[2];
+            var position = typeof(Particle).GetField("_position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
             ParticleManager.Update();
-            Assert.Equal(new Vector2(1, 1), moving.Position);
+            Assert.Equal(new Vector2(1, 1), position.GetValue(moving));
             Assert.Equal(3, ParticleManager.Particles.Count);
 
             ParticleManager.RemoveParticle(queued);
             ParticleManager.RemoveParticle(queued);
             ParticleManager.Update();
-            Assert.Equal(new Vector2(2, 3), moving.Position);
+            Assert.Equal(new Vector2(2, 3), position.GetValue(moving));
             Assert.Equal(new[] { staying }, ParticleManager.Particles);
             Assert.Empty(ParticleManager.ParticlesToRemove);
         }
