@@ -13,8 +13,6 @@ namespace Microsoft.Xna.Framework
 
     public class GameTime
     {
-        public TimeSpan TotalGameTime { get; internal set; }
-        public TimeSpan ElapsedGameTime { get; internal set; }
     }
 
     public class InputKeyEventArgs : EventArgs
@@ -87,7 +85,6 @@ namespace Microsoft.Xna.Framework
         public GameComponent(Game game) { Game = game; }
 
         public Game Game { get; private set; }
-        public bool Enabled { get; set; } = true;
 
         public virtual void Initialize() { }
         public virtual void Update(GameTime gameTime) { }
@@ -97,8 +94,6 @@ namespace Microsoft.Xna.Framework
     public class DrawableGameComponent : GameComponent
     {
         public DrawableGameComponent(Game game) : base(game) { }
-
-        public bool Visible { get; set; } = true;
 
         public override void Initialize()
         {
@@ -116,7 +111,6 @@ namespace Microsoft.Xna.Framework
     {
         readonly Timer timer = new Timer();
         readonly GameTime time = new GameTime();
-        readonly DateTime started = DateTime.Now;
         bool initialized;
 
         public Game()
@@ -124,7 +118,6 @@ namespace Microsoft.Xna.Framework
             Window = new GameWindow();
             Components = new GameComponentCollection();
             Content = new ContentManager();
-            TargetElapsedTime = TimeSpan.FromTicks(166667);
             timer.Tick += (s, e) => Tick();
         }
 
@@ -133,7 +126,6 @@ namespace Microsoft.Xna.Framework
         public ContentManager Content { get; private set; }
         public GraphicsDevice GraphicsDevice { get { return graphics == null ? null : graphics.GraphicsDevice; } }
         public bool IsMouseVisible { get; set; }
-        public TimeSpan TargetElapsedTime { get; set; }
 
         internal GraphicsDeviceManager graphics;
 
@@ -153,7 +145,7 @@ namespace Microsoft.Xna.Framework
             for (int i = 0; i < Components.Count; i++)
             {
                 var c = Components[i] as GameComponent;
-                if (c != null && c.Enabled) c.Update(gameTime);
+                if (c != null) c.Update(gameTime);
             }
         }
 
@@ -162,15 +154,13 @@ namespace Microsoft.Xna.Framework
             for (int i = 0; i < Components.Count; i++)
             {
                 var c = Components[i] as DrawableGameComponent;
-                if (c != null && c.Visible) c.Draw(gameTime);
+                if (c != null) c.Draw(gameTime);
             }
         }
 
         /// <summary>One fixed step: Update, then Draw.</summary>
         public void Tick()
         {
-            time.ElapsedGameTime = TargetElapsedTime;
-            time.TotalGameTime = DateTime.Now - started;
             Update(time);
             if (!Window.Form.IsDisposed) Draw(time);
         }
@@ -179,7 +169,7 @@ namespace Microsoft.Xna.Framework
         public void Run()
         {
             if (!initialized) Initialize();
-            timer.Interval = Math.Max(1, (int)TargetElapsedTime.TotalMilliseconds);
+            timer.Interval = 16; // about 60 steps a second
             timer.Start();
             Application.Run(Window.Form);
             timer.Stop();

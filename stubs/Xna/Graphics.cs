@@ -53,10 +53,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public class Texture2D
     {
         internal Texture2D() { }
-        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { Width = width; Height = height; }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public Texture2D(GraphicsDevice graphicsDevice, int width, int height) { }
 
         public void SetData<T>(T[] data) { }
     }
