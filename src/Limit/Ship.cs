@@ -164,7 +164,7 @@ namespace Limit
                     return;
                 case "hello":
                     Engine.DrawCommandEntered("Oh hi, nice to meet you!");
-                    break;
+                    return;
                 default:
                     for (int i = 0; i < Space.sprites.Count; i++)
                     {

@@ -106,10 +106,10 @@ namespace Tools
             string prefix = "new " + ClassName + "(";
 
             for (int i = 0; i < file.Length - prefix.Length; i++)
-                if (subString(i, prefix.Length) == prefix)
+                if (subString(file, i, prefix.Length) == prefix)
                 {
                     ConstructorIndex = i;
-                    if (subString(i + prefix.Length, constructorParameterMatch.Length) == constructorParameterMatch)
+                    if (subString(file, i + prefix.Length, constructorParameterMatch.Length) == constructorParameterMatch)
                     {
                         i += prefix.Length + 1;
                         int EndIndex = 0;
@@ -117,18 +117,18 @@ namespace Tools
                         {
                             // This remembers the last ",\r\n" before "};" so a new property can go
                             // after the last existing one.
-                            if (subString(i + j, 3) == ",\r\n")
+                            if (subString(file, i + j, 3) == ",\r\n")
                                 EndIndex = i + j;
-                            if (subString(i + j, 2) == "};")
+                            if (subString(file, i + j, 2) == "};")
                                 break;
                             // The + 3 skips " = ". The old value runs up to the last comma on that
                             // line and is replaced in place.
-                            if (subString(i + j, PropertyName.Length) == PropertyName)
+                            if (subString(file, i + j, PropertyName.Length) == PropertyName)
                             {
                                 int endIndex = file.IndexOf("\r\n", i + j);
                                 endIndex = file.LastIndexOf(",", endIndex);
                                 int startIndex = i + j + PropertyName.Length + 3;
-                                subString(startIndex, endIndex - startIndex);
+                                subString(file, startIndex, endIndex - startIndex);
                                 file = file.Remove(startIndex, endIndex - startIndex);
                                 file = file.Insert(startIndex, PropertyValue);
                                 return true;
@@ -153,11 +153,11 @@ namespace Tools
                 return false;
         }
         /// <summary>
-        /// This reads the shared sourceFile, not the file argument given to SetProperty.
+        /// This reads the text SetProperty was handed and keeps the piece in lastSub.
         /// </summary>
-        private static string subString(int index, int length)
+        private static string subString(string file, int index, int length)
         {
-            lastSub = sourceFile.Substring(index, length);
+            lastSub = file.Substring(index, length);
             return lastSub;
         }
     }

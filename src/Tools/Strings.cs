@@ -198,9 +198,6 @@ namespace Tools
 			else if (mouseRelative.X < 0 || mouseRelative.Y < 0 || mouseRelative.X > measureText.X || mouseRelative.Y > measureText.Y)
 				return -1;
 
-			// Shifting left by one average char width makes a click pick the nearer side of a
-			// character rather than its left edge.
-			mouseRelative = new Vector2(mouseRelative.X - precalcCharWidthAvg, mouseRelative.Y);
 			string[] lines = text.Split('\n');
 			// Row comes from a fixed line height, clamped to the last line so a click below the
 			// text lands on it.
@@ -409,7 +406,8 @@ namespace Tools
 				}
 			}
 
-			return bytes.ToString("0.0") + fileSizePrefix[i + 1];
+			// Past the last prefix the loop ends with i one beyond it, so the size stays in "gb".
+			return bytes.ToString("0.0") + fileSizePrefix[Math.Min(i + 1, fileSizePrefix.Length - 1)];
 		}
 	}
 }

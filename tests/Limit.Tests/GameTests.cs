@@ -73,6 +73,7 @@ namespace Limit.Tests
                 Audio.EnableMusic = music;
 
                 player.Command("Hello");
+                Assert.Equal("Oh hi, nice to meet you!", Echo);
                 Assert.Equal(Color.LimeGreen, EchoColor);
                 player.Command("shit");
                 Assert.NotEqual("shit", Echo);

@@ -209,5 +209,13 @@ namespace Limit.Tests
             Assert.Equal(Source.Replace("            };\r\n", "                Speed = 2f,\r\n            };\r\n            new SkillInfo(Skill.Ice)\r\n"
                 + "            {\r\n                Name = \"Ice\",\r\n            };\r\n"), File.ReadAllText(path));
         }
+
+        [Fact]
+        public void Static_SetProperty_edits_the_text_it_is_handed()
+        {
+            string text = Source;
+            Assert.True(ConstructorWriter.SetProperty(ref text, "SkillInfo", "Skill.Fire", "Damage", "9f", "Damage = 0f", true));
+            Assert.Equal(Source.Replace("5f", "9f"), text);
+        }
     }
 }

@@ -139,6 +139,7 @@ namespace Limit.Tests
             Assert.Equal("0.5kb", 512.BytesToFilesize());
             Assert.Equal("2.9mb", 3000000.BytesToFilesize());
             Assert.Equal("1500b", 1500L.BytesToFilesize());
+            Assert.Equal("4656.6gb", 5000000000000L.BytesToFilesize());
             Assert.Equal("RefString", Strings.FriendlyClassName(new RefString()));
         }
 
@@ -179,6 +180,7 @@ namespace Limit.Tests
         [Theory]
         [InlineData(100, 20, true, 8, 1, 4)]
         [InlineData(0, 0, true, 0, 0, 0)]
+        [InlineData(17, 20, false, 6, 1, 2)]
         [InlineData(-1, 0, false, -1, 0, 0)]
         public void CursorIndex_finds_the_row_and_column_under_the_mouse(float x, float y, bool outside, int index, int row, int column)
         {
