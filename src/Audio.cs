@@ -205,10 +205,10 @@ public static class Audio
 			
 			if (listener != null)
 			{
-				// This multiplies the shared default listener and emitter in place, so their
-				// positions shrink by 0.2 on every call.
-				listener.Position *= DistanceMultiplier;
-				emitter.Position *= DistanceMultiplier;
+				// Scaled copies go to the instance, so the shared default listener and emitter
+				// keep their positions.
+				sie.Apply3D (new AudioListener () { Position = listener.Position * DistanceMultiplier, Forward = listener.Forward },
+					new AudioEmitter () { Position = emitter.Position * DistanceMultiplier, Forward = emitter.Forward });
 			}
 			
 			sie.Play ();
@@ -243,6 +243,7 @@ public static class Audio
 		if (ActiveSoundsNames[j] == name.ToLower())
 		{
 			ActiveSounds[j].Stop();
+			ActiveSounds[j].Dispose();
 			ActiveSounds.RemoveAt(j);
 			ActiveSoundsNames.RemoveAt(j);
 			return true;

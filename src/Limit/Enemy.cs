@@ -144,7 +144,10 @@ namespace Limit
 		public override void Update ()
 		{
 			if (position.X < -30)
+			{
 				Dispose();
+				return;
+			}
 			
 			if (Projectile != ProjectileType.NONE)
 			{

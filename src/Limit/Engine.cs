@@ -334,18 +334,23 @@ namespace Limit
         /// <summary>
         /// A row counts only if it has more than 5 tab-separated fields. Field 0 is taken as the
         /// name and field 1 as the score. Any exception, network errors included, is swallowed and
-        /// the loop tries again after 150 ms, because fetchScore stays true until the personal best
-        /// has been read.
+        /// the loop tries again after 150 ms, because fetchScore is set again when a request fails
+        /// before the personal best has been read.
         /// </summary>
         private void updHighscores(object sender, DoWorkEventArgs e)
         {
             while(true)
             {
+                bool listsPending = false;
                 // This is hack coded
                 try
                 {
                     if (fetchScore)
                     {
+                        // Cleared first, so a submit that sets it again while the lists are read
+                        // gets its own fetch.
+                        fetchScore = false;
+                        listsPending = true;
                         string url = highscoreBase + "index.php?showscores=" + gamename + "&getlist&limit=10&max";
 
                         string xml = GetWebResponse(url);
@@ -382,9 +387,9 @@ namespace Limit
                             }
                         }
 
-                        // The flag is cleared before the stats request, so a failure in the stats
-                        // request does not trigger another fetch of the lists.
-                        fetchScore = false;
+                        // The lists are read, so a failure in the stats request does not trigger
+                        // another fetch of them.
+                        listsPending = false;
 
                         url = highscoreBase + "index.php?stats=" + gamename + "&name=" + GetName();
 
@@ -409,7 +414,10 @@ namespace Limit
                     }
                 }
                 catch (Exception)
-                { }
+                {
+                    if (listsPending)
+                        fetchScore = true;
+                }
 
                 System.Threading.Thread.Sleep(150);
             }
@@ -449,16 +457,18 @@ namespace Limit
         public string GetWebResponse(string url)
         {
             WebRequest r = WebRequest.Create(url);
-            HttpWebResponse s = (HttpWebResponse)r.GetResponse();
+            // The response is closed even when reading its body fails.
+            using (HttpWebResponse s = (HttpWebResponse)r.GetResponse())
+            {
+                Stream stream = s.GetResponseStream();
+                StreamReader sr = new StreamReader(stream);
+                string xml = sr.ReadToEnd();
+                sr.Close();
+                stream.Close();
+                s.Close();
 
-            Stream stream = s.GetResponseStream();
-            StreamReader sr = new StreamReader(stream);
-            string xml = sr.ReadToEnd();
-            sr.Close();
-            stream.Close();
-            s.Close();
-
-            return xml;
+                return xml;
+            }
 
         }
         

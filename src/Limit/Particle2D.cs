@@ -31,9 +31,10 @@ namespace Limit
 
         public virtual void Draw(SpriteBatch sb, Particle2DSystem sys)
         {
-            // Each draw raises the shared depth by 1E-08 so that later particles layer on top.
+            // Each draw raises the shared depth by 1E-06, which a float near 0.5 can still hold,
+            // so that later particles layer on top.
             // Positions are truncated to whole pixels.
-            sb.Draw(sys.Texture, new Vector2((int)(this.Position.X), (int)(this.Position.Y)), this.TexSource, this.Color, this.Rotation, this.Offset, this.Scale, SpriteEffects.None, sys.DrawDepth += 1E-08f);
+            sb.Draw(sys.Texture, new Vector2((int)(this.Position.X), (int)(this.Position.Y)), this.TexSource, this.Color, this.Rotation, this.Offset, this.Scale, SpriteEffects.None, sys.DrawDepth += 1E-06f);
         }
         #endregion
     }

@@ -73,14 +73,14 @@ namespace Limit
                     }
 
                     // The test passes if the squared distance is below the sum of the squared
-                    // radii. A projectile may still hit more than one enemy in the same frame
-                    // after Dispose.
+                    // radii. The projectile is spent on the first enemy it hits.
                     if (Vector2.DistanceSquared(e.position, position) < e.RadiusSq + RadiusSq)
                     {
                         this.Dispose();
                         e.Dispose();
                         Audio.Play("explosion1");
                         Space.AddScore(e.Points, e.position);
+                        break;
                     }
                 }
             }

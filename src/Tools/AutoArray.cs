@@ -136,9 +136,9 @@ namespace Tools
             for (int i = 0; i < freeBlocks.Count; i++)
             {
                 Position free = freeBlocks[i];
-                // Skips a block identical to the range being merged.
+                // A range that is already one free block stays as it is.
                 if (free.Index == index && free.Length == length)
-                    continue;
+                    return;
                 if (free.Index + free.Length == index) //free before
                 {
                     removeFree(i);

@@ -218,8 +218,8 @@ namespace Tools
         }
 
         /// <summary>
-        /// Positive Z rotation turns East towards North here. This follows the standard angle
-        /// direction, not the clockwise one used by FromRadians.
+        /// Turns East into the given direction. North is -Y, so it is a negative Z rotation, as
+        /// the angles of FromRadians run clockwise.
         /// </summary>
         public static Matrix ToRotationMatrix(Direction direction)
         {
@@ -227,14 +227,14 @@ namespace Tools
             {
                 case Direction.West: return Matrix.CreateRotationZ(MathHelper.ToRadians(180));
                 case Direction.East: return Matrix.Identity;
-                case Direction.North: return Matrix.CreateRotationZ(MathHelper.ToRadians(90));
-                case Direction.South: return Matrix.CreateRotationZ(MathHelper.ToRadians(-90));
+                case Direction.North: return Matrix.CreateRotationZ(MathHelper.ToRadians(-90));
+                case Direction.South: return Matrix.CreateRotationZ(MathHelper.ToRadians(90));
                 case Direction.All: return Matrix.Identity;
                 case Direction.None: return Matrix.Identity;
-                case Direction.NorthWest: return Matrix.CreateRotationZ(MathHelper.ToRadians(135));
-                case Direction.NorthEast: return Matrix.CreateRotationZ(MathHelper.ToRadians(45));
-                case Direction.SouthWest: return Matrix.CreateRotationZ(MathHelper.ToRadians(-135));
-                case Direction.SouthEast: return Matrix.CreateRotationZ(MathHelper.ToRadians(-45));
+                case Direction.NorthWest: return Matrix.CreateRotationZ(MathHelper.ToRadians(-135));
+                case Direction.NorthEast: return Matrix.CreateRotationZ(MathHelper.ToRadians(-45));
+                case Direction.SouthWest: return Matrix.CreateRotationZ(MathHelper.ToRadians(135));
+                case Direction.SouthEast: return Matrix.CreateRotationZ(MathHelper.ToRadians(45));
             }
             return Matrix.Identity;
         }

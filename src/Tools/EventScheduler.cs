@@ -84,9 +84,10 @@ namespace Tools
 
         public static void UpdateGlobals(bool maxOnePerFrame)
         {
-            // This goes backwards because Force removes entries from globals while the loop runs.
+            // This goes backwards because Force removes entries from globals while the loop runs;
+            // the bound check is needed because an event may clear other schedulers too.
             for (int i = globals.Count - 1; i >= 0; i--)
-                if (globals[i].Update() && maxOnePerFrame)
+                if (i < globals.Count && globals[i].Update() && maxOnePerFrame)
                     break;
         }
         public static void ForceAllGlobals()

@@ -560,6 +560,10 @@ namespace Tools
         /// <returns>A flatterned Velocity.</returns>
         public static Vector2 CircleFlattenVel(Vector2 Velocity, double HitDirection)
         {
+            // A zero velocity has no defined angle, so zero is returned early.
+            if (Velocity == Vector2.Zero)
+                return Vector2.Zero;
+
             // The length is taken before Normalize, which changes Velocity in place.
             float magnitude = Vector2.Distance(Vector2.Zero, Velocity);
             Velocity.Normalize();

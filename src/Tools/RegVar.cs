@@ -104,7 +104,7 @@ namespace Tools
 		{
 			if (ValueChanged != null)
 			{
-				var v = this.Value; // fire off the callback
+				ValueChanged(this.Value); // fire off the callback with the loaded value
 			}
 		}
 		protected abstract void LoadValue(object obj);

@@ -21,7 +21,7 @@ namespace Tools
         /// reach the project folder.
         /// </summary>
         private static string ProjectDir = Directory.GetCurrentDirectory().Substring(0, Directory.GetCurrentDirectory().Length - @"\bin\x86\Debug".Length);
-        private static string sourceFile = null;
+        private string sourceFile = null;
 
         private string SkillInfoPath;
         private string BackupDir;
@@ -80,8 +80,8 @@ namespace Tools
                     throw new ArgumentOutOfRangeException("valueType");
             }
 
-            // sourceFile is static, so every writer shares one cached text. The backup and the
-            // read happen only on the first edit in a process.
+            // Each writer caches the text of its own file. The backup and the read happen only on
+            // its first edit.
             if (sourceFile == null)
             {
                 if (!Directory.Exists(BackupDir))
@@ -122,8 +122,9 @@ namespace Tools
                             if (subString(file, i + j, 2) == "};")
                                 break;
                             // The + 3 skips " = ". The old value runs up to the last comma on that
-                            // line and is replaced in place.
-                            if (subString(file, i + j, PropertyName.Length) == PropertyName)
+                            // line and is replaced in place. Only the whole name before " = " counts,
+                            // not a part of a longer name or of the argument text.
+                            if (char.IsWhiteSpace(file[i + j - 1]) && subString(file, i + j, PropertyName.Length + 3) == PropertyName + " = ")
                             {
                                 int endIndex = file.IndexOf("\r\n", i + j);
                                 endIndex = file.LastIndexOf(",", endIndex);

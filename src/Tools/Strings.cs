@@ -73,8 +73,10 @@ namespace Tools
 
 		public static string GetNumberSuffix(int number)
 		{
-			// Only the last digit decides, so 11 gives "st" and 12 gives "nd"; a negative input
-			// gives a negative remainder and falls to "th".
+			// The last digit decides, except that 11, 12 and 13 (and 111, ...) take "th"; a
+			// negative input gives a negative remainder and falls to "th".
+			if (number % 100 / 10 == 1)
+				return "th";
 			number %= 10;
 			switch (number)
 			{
@@ -101,7 +103,7 @@ namespace Tools
 				case 5: return "Fifth";
 				case 6: return "Sixth";
 				case 7: return "Seventh";
-				case 8: return "Eigth";
+				case 8: return "Eighth";
 				case 9: return "Ninth";
 				case 10: return "Tenth";
 				default:
@@ -281,7 +283,8 @@ namespace Tools
 		/// </summary>
 		public static void WrapWord(StringBuilder original, StringBuilder target, SpriteFont font, Rectangle bounds, float scale)
 		{
-			int lastWhiteSpace = 0;
+			// -1 while no whitespace has come since the last line break.
+			int lastWhiteSpace = -1;
 			float currentLineWidth = 0.0f;
 			float currentWordWidth = 0.0f;
 			float characterWidth = 0.0f;
@@ -311,8 +314,16 @@ namespace Tools
 							currentLineWidth = 0.0f;
 							currentWordWidth = 0.0f;
 							characterWidth = 0.0f;
+							lastWhiteSpace = -1;
 
 							continue;
+						}
+						else if (lastWhiteSpace < 0)
+						{
+							// No whitespace on this line: the word is broken at the current character.
+							target.Append(NewLine);
+							currentLineWidth = characterWidth;
+							currentWordWidth = 0.0f;
 						}
 						else
 						{
@@ -324,6 +335,7 @@ namespace Tools
 							// The word being typed carries its width over to the new line.
 							currentLineWidth = currentWordWidth;
 							currentWordWidth = 0.0f;
+							lastWhiteSpace = -1;
 						}
 					}
 					else
@@ -340,6 +352,7 @@ namespace Tools
 				{
 					currentWordWidth = 0;
 					currentLineWidth = 0;
+					lastWhiteSpace = -1;
 				}
 
 				// Add character on current line.

@@ -159,7 +159,8 @@ namespace Tools
                 // Returns false at the first part that does not parse.
                 if (!Int32.TryParse(tempSplit[i], out result[i])) return false;
             }
-            return true;
+            // "12345" has no separator and gives a single number, which is no time.
+            return result.Length == 2 || result.Length == 3;
         }
 
 

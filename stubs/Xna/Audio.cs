@@ -36,6 +36,7 @@ namespace Microsoft.Xna.Framework.Audio
 
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
+        public void Apply3D(AudioListener listener, AudioEmitter emitter) { }
         public void Dispose() { playing = false; IsDisposed = true; }
     }
 }

@@ -221,8 +221,6 @@ namespace Limit.Tests
             game.On(() => Engine.SetName = "Tester");
             foreach (int score in new[] { 7, 3 })
             {
-                // A fetch already under way would clear the flag that the submit sets.
-                Assert.True(WaitFor(() => !Engine.fetchScore));
                 game.On(() =>
                 {
                     var space = game.NewRun();

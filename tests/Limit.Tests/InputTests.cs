@@ -47,7 +47,7 @@ namespace Limit.Tests
         public void F10_turns_borderless_fullscreen_off_and_on()
         {
             // A frame with F10 up, then one with it down: Screen's hotkey sees one press.
-            void PressF10() { game.Engine.Tick(); Key("OnKeyDown", Keys.F10); game.Engine.Tick(); Key("OnKeyUp", Keys.F10); }
+            void PressF10() { game.Engine.Tick(); Key("OnKeyDown", Keys.F10); game.Engine.Tick(); Assert.True(Engine.keyPressed(Keys.F10)); Key("OnKeyUp", Keys.F10); }
             game.On(() =>
             {
                 PressF10();

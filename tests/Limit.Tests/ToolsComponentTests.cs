@@ -92,6 +92,8 @@ namespace Limit.Tests
             a.Remove(0, 3);
             Assert.Equal(1, a.FreeBlocks);
             Assert.Equal(10, a.CalculateFreeSpots());
+            a.Remove(0, 10);
+            Assert.Equal(1, a.FreeBlocks);
         }
 
         [Fact]
@@ -131,6 +133,14 @@ namespace Limit.Tests
             EventScheduler.ForceAllGlobals();
             EventScheduler.UpdateGlobals(false);
             Assert.Equal(new[] { 2, 1, 3 }, order);
+
+            // An event that clears a scheduler earlier in the list.
+            var d = new EventScheduler(() => order.Add(4), TimeSpan.Zero, TimeSpan.FromHours(1), true);
+            var clearing = new EventScheduler(() => d.Clear(), TimeSpan.Zero, TimeSpan.FromHours(1), true);
+            d.Call(); clearing.Call();
+            Thread.Sleep(20);
+            EventScheduler.UpdateGlobals(false);
+            Assert.Equal(new[] { 2, 1, 3 }, order);
         }
 
         [Fact]
@@ -168,7 +178,7 @@ namespace Limit.Tests
             Assert.True(((BasicEffect)GameFixture.Get(quad, "effect")).TextureEnabled);
         }
 
-        // ConstructorWriter keeps its project folder and the file text it edits in statics.
+        // ConstructorWriter keeps its project folder in a static.
         enum Skill { Fire, Ice }
         const string Source = "        void Make()\r\n        {\r\n            var fire = new SkillInfo(Skill.Fire)\r\n            {\r\n"
             + "                Damage = 5f,\r\n                Name = \"Fire\",\r\n            };\r\n        }\r\n";
@@ -180,13 +190,11 @@ namespace Limit.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "Skills.cs"), Source);
             SetStatic("ProjectDir", dir);
-            SetStatic("sourceFile", null);
             return Path.Combine(dir, "Skills.cs");
         }
 
         public void Dispose()
         {
-            SetStatic("sourceFile", null);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
 
@@ -197,6 +205,12 @@ namespace Limit.Tests
             new ConstructorEnumWriter<Skill>("SkillInfo", "Skill", "Skills.cs", "Damage = 0f").SetEnumProperty(Skill.Fire, "Damage", 7.5f);
             Assert.Equal(Source.Replace("5f", "7.5f"), File.ReadAllText(path));
             Assert.Equal(Source, File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(dir, "Backup"), "Skills (*).cs"))));
+
+            // A second writer edits its own file.
+            File.WriteAllText(Path.Combine(dir, "Other.cs"), Source);
+            new ConstructorWriter("SkillInfo", "Other.cs", "Damage = 0f").SetProperty("Skill.Fire", "Name", "Hot", ConstructorWriter.ConversionType.String);
+            Assert.Equal(Source.Replace("\"Fire\"", "\"Hot\""), File.ReadAllText(Path.Combine(dir, "Other.cs")));
+            Assert.Equal(Source.Replace("5f", "7.5f"), File.ReadAllText(path));
         }
 
         [Fact]
@@ -216,6 +230,11 @@ namespace Limit.Tests
             string text = Source;
             Assert.True(ConstructorWriter.SetProperty(ref text, "SkillInfo", "Skill.Fire", "Damage", "9f", "Damage = 0f", true));
             Assert.Equal(Source.Replace("5f", "9f"), text);
+
+            // "Fire" in the argument text is not the property.
+            text = Source;
+            Assert.True(ConstructorWriter.SetProperty(ref text, "SkillInfo", "Skill.Fire", "Fire", "3", "Damage = 0f", true));
+            Assert.Equal(Source.Replace("            };", "                Fire = 3,\r\n            };"), text);
         }
     }
 }

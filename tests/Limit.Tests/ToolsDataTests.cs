@@ -60,6 +60,11 @@ namespace Limit.Tests
             source = 9;
             Assert.Equal(2, setting.Value);
             Assert.Equal(2, source);
+
+            // With no source to check, a variable made after Initialize announces the saved value.
+            int loaded = 0;
+            new RegInt("T_Checked", 0, v => loaded = v);
+            Assert.Equal(2, loaded);
         }
     }
 
@@ -116,6 +121,7 @@ namespace Limit.Tests
             Assert.False(TimeOfDay.CorrectTimeFormat("123"));
             Assert.False(TimeOfDay.CorrectTimeFormat("ab:cd"));
             Assert.Throws<Exception>(() => new TimeOfDay("ab:cd"));
+            Assert.Throws<Exception>(() => new TimeOfDay("12345"));
             var t = new TimeOfDay(13, 48, 20);
             t.Hour = 30;
             Assert.Equal("23:48:20", t.ToString());
@@ -169,6 +175,10 @@ namespace Limit.Tests
             target.Clear();
             Strings.WrapWord(new StringBuilder("ab\ncd ef"), target, font, new Rectangle(0, 0, 21, 100), 1f);
             Assert.Equal("ab\ncd\r\nef", target.ToString());
+            // A word longer than the line, after a break with no space since.
+            target.Clear();
+            Strings.WrapWord(new StringBuilder("ab cdefg"), target, font, new Rectangle(0, 0, 21, 100), 1f);
+            Assert.Equal("ab\r\ncde\r\nfg", target.ToString());
         }
 
         [Fact]

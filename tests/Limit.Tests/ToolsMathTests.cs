@@ -154,6 +154,7 @@ namespace Limit.Tests
             Near(1, Maths.CircleFlatten(V(1, 0), -Math.PI / 2));
             Assert.Equal(0f, Maths.CircleFlatten(Vector2.Zero, 1));
             Near(V(2, 0), Maths.CircleFlattenVel(V(2, 0), -Math.PI / 2));
+            Assert.Equal(Vector2.Zero, Maths.CircleFlattenVel(Vector2.Zero, 1));
         }
 
         [Theory]
@@ -200,7 +201,8 @@ namespace Limit.Tests
             Assert.False(NorthWest.IsNSEW());
             Assert.True(Directions.IsWithin90(East, NorthEast) && Directions.IsWithin90(All, None));
             Assert.False(Directions.IsWithin90(East, North) || Directions.IsWithin90(None, All));
-            Near(V(0, 1), Vector2.Transform(V(1, 0), Directions.ToRotationMatrix(North)));
+            Near(V(0, -1), Vector2.Transform(V(1, 0), Directions.ToRotationMatrix(North)));
+            Near(V(-.7071f, .7071f), Vector2.Transform(V(1, 0), Directions.ToRotationMatrix(SouthWest)));
             Assert.Throws<Exception>(() => Directions.FromVector(V(float.NaN, 1)));
         }
 
