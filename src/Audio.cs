@@ -139,7 +139,7 @@ public static class Audio
 	public static void BlockPlay (string name, int milliseconds)
 	{
 		SoundEffectAsset sfx;
-		if (string.IsNullOrEmpty (name) || !Sounds.TryGetValue (name, out sfx))
+		if (string.IsNullOrEmpty (name) || !Sounds.TryGetValue (name.ToLower().Replace ('/', '\\'), out sfx))
 		{
 			return;
 		}

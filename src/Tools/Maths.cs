@@ -212,7 +212,10 @@ namespace Tools
         public static float GetDirectionToCentre(Vector3 Position)
         {
             // Atan only covers -π/2..π/2. The branches below use the signs of X and Z to pick the
-            // quadrant. A Z of zero gives ±infinity here, which Atan maps to ±π/2.
+            // quadrant. A Z of zero would give ±infinity here and the wrong half-turn, so it is
+            // answered first.
+            if (Position.Z == 0)
+                return Position.X > 0 ? 3 * MathHelper.PiOver2 : MathHelper.PiOver2;
             float a = (float)Math.Atan((double)(Position.X / Position.Z));
 
                 if (Position.X > 0)

@@ -90,6 +90,7 @@ namespace Limit.Tests
         [InlineData(1, -1, 5 * Math.PI / 4)]
         [InlineData(-1, 1, 9 * Math.PI / 4)]
         [InlineData(-1, -1, 3 * Math.PI / 4)]
+        [InlineData(1, 0, 3 * Math.PI / 2)]
         public void GetDirectionToCentre_picks_the_quadrant_from_the_signs(float x, float z, double expected)
         {
             Near(expected, Maths.GetDirectionToCentre(new Vector3(x, 7, z)));
