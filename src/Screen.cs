@@ -315,7 +315,7 @@ public static class Screen
 
                 else if ((arg == "w" || arg == "width") && i + 1 < startupArgs.Length && int.TryParse(startupArgs[i + 1], out int argWidth)) width = argWidth;
                 else if ((arg == "h" || arg == "height") && i + 1 < startupArgs.Length && int.TryParse(startupArgs[i + 1], out int argHeight)) height = argHeight;
-                else if ((arg == "res" || arg == "resolution") && i + 2 < startupArgs.Length && int.TryParse(startupArgs[i + 1], out int args3) && int.TryParse(startupArgs[i + 2], out int args4)) { width = args3; height = args4; }
+                else if ((arg == "res" || arg == "resolution") && i + 2 < startupArgs.Length && int.TryParse(startupArgs[i + 1], out int argResWidth) && int.TryParse(startupArgs[i + 2], out int argResHeight)) { width = argResWidth; height = argResHeight; }
 
                 else if ((arg == "wpos" || arg == "windowposition") && i + 1 < startupArgs.Length && int.TryParse(startupArgs[i + 1], out int wpos)) windowPosition = wpos;
             }

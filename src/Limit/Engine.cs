@@ -105,13 +105,13 @@ namespace Limit
 
             // Two workers poll in endless loops: one reads the score lists, the other submits
             // scores. They only talk through the static flags fetchScore and submitScore.
-            bw = new BackgroundWorker();
-            bw.DoWork += updHighscores;
-            bw.RunWorkerAsync();
+            fetchWorker = new BackgroundWorker();
+            fetchWorker.DoWork += updHighscores;
+            fetchWorker.RunWorkerAsync();
 
-            bw2 = new BackgroundWorker();
-            bw2.DoWork += updHighscores2;
-            bw2.RunWorkerAsync();
+            submitWorker = new BackgroundWorker();
+            submitWorker.DoWork += submitHighscores;
+            submitWorker.RunWorkerAsync();
             
 			base.Initialize();
 		}
@@ -324,8 +324,8 @@ namespace Limit
             return name;
         }
 
-        BackgroundWorker bw;
-        BackgroundWorker bw2;
+        BackgroundWorker fetchWorker;
+        BackgroundWorker submitWorker;
 
         string highscore = "";
         string highscore2 = "";
@@ -423,7 +423,7 @@ namespace Limit
             }
         }
 
-        private void updHighscores2(object sender, DoWorkEventArgs e)
+        private void submitHighscores(object sender, DoWorkEventArgs e)
         {
             while (true)
             {

@@ -23,7 +23,7 @@ namespace Tools
         private static string ProjectDir = Directory.GetCurrentDirectory().Substring(0, Directory.GetCurrentDirectory().Length - @"\bin\x86\Debug".Length);
         private string sourceFile = null;
 
-        private string SkillInfoPath;
+        private string SourceFilePath;
         private string BackupDir;
         private string fileName;
         private string className;
@@ -32,8 +32,8 @@ namespace Tools
 
         public ConstructorWriter(string ClassName, string sourceFilePath, string DefaultValue)
         {
-            SkillInfoPath = Path.Combine(ProjectDir, sourceFilePath);
-            BackupDir = Path.Combine(Path.GetDirectoryName(SkillInfoPath), "Backup");
+            SourceFilePath = Path.Combine(ProjectDir, sourceFilePath);
+            BackupDir = Path.Combine(Path.GetDirectoryName(SourceFilePath), "Backup");
             className = ClassName;
             defaultProperty = DefaultValue;
 
@@ -49,7 +49,7 @@ namespace Tools
         public void Save()
         {
             if (sourceFile != null)
-                File.WriteAllText(SkillInfoPath, sourceFile);
+                File.WriteAllText(SourceFilePath, sourceFile);
         }
         public virtual void SetProperty(string comparisonString, string Property, Microsoft.Xna.Framework.Color Value, bool saveOnSuccess = true)
         {
@@ -86,8 +86,8 @@ namespace Tools
             {
                 if (!Directory.Exists(BackupDir))
                     Directory.CreateDirectory(BackupDir);
-                File.Copy(SkillInfoPath, Path.Combine(BackupDir, fileName + " (" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ").cs"), true);
-                sourceFile = File.ReadAllText(SkillInfoPath);
+                File.Copy(SourceFilePath, Path.Combine(BackupDir, fileName + " (" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ").cs"), true);
+                sourceFile = File.ReadAllText(SourceFilePath);
             }
 
             if (SetProperty(ref sourceFile, className, comparisonstring, Property, Value, defaultProperty, true) && saveOnSuccess && EnableSaving)
@@ -185,15 +185,15 @@ namespace Tools
         {
         }
 
-        public void SetEnumProperty(ENUM skill, string Property, float Value, bool saveOnSuccess = true)
+        public void SetEnumProperty(ENUM enumValue, string Property, float Value, bool saveOnSuccess = true)
         {
             // The match string takes the form "EnumName.Value", which is the first constructor
             // argument in the source.
-            base.SetProperty(enumName + "." + skill, Property, Value.ToString(), ConversionType.Float, saveOnSuccess);
+            base.SetProperty(enumName + "." + enumValue, Property, Value.ToString(), ConversionType.Float, saveOnSuccess);
         }
-        public void SetEnumProperty(ENUM skill, string Property, string Value, ConversionType valueType = ConversionType.Exact, bool saveOnSuccess = true)
+        public void SetEnumProperty(ENUM enumValue, string Property, string Value, ConversionType valueType = ConversionType.Exact, bool saveOnSuccess = true)
         {
-            base.SetProperty(enumName + "." + skill, Property, Value, valueType, saveOnSuccess);
+            base.SetProperty(enumName + "." + enumValue, Property, Value, valueType, saveOnSuccess);
         }
     }
 }

@@ -75,15 +75,15 @@ namespace Tools
                 if (1 - u < 5e-06)
                     u = 1;
 
-                Vector2 brownian1 = Vector2.Zero;
+                Vector2 curvePoint = Vector2.Zero;
                 for (int j = 0; j != points.Count; j++)
                 {
                     var temp = Maths.BernsteinBasis(numPts, j, u);
-                    brownian1 += new Vector2(
+                    curvePoint += new Vector2(
                         (temp * points[j].X),
                         (temp * points[j].Y));
                 }
-                output.Add(brownian1);
+                output.Add(curvePoint);
                 u += incr;
             }
             List<SimpleLine> result = new List<SimpleLine>();

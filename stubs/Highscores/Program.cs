@@ -1,7 +1,7 @@
 // Stand-in for the game's online highscore server (see README.md): the server that Engine's highscore
 // workers talk to can't be had, so this console program takes its place. `mono Highscores.exe PORT`
 // listens on http://127.0.0.1:PORT/, keeps the scores it is sent in memory and answers from them in the
-// form that Engine.updHighscores / updHighscores2 parse.
+// form that Engine.updHighscores / submitHighscores parse.
 using System;
 using System.Collections.Generic;
 using System.Linq;
