@@ -66,7 +66,7 @@ public static class Screen
         gdm.SynchronizeWithVerticalRetrace = vsync;
 
         DefaultResolution = new Point(defaultResolutionX, defaultResolutionY);
-        DefaultResolutionAspect = (float)defaultResolutionX / (float)defaultResolutionY;
+        DefaultResolutionAspect = (float)defaultResolutionX / defaultResolutionY;
 
         // Arguments run before the default resolution so that a width and height from the command
         // line win; SetResolution sets resolutionSet even when the size is unchanged.
@@ -118,7 +118,7 @@ public static class Screen
 
     public static Tools.Point2 Size { get { return new Tools.Point2(Width, Height); } }
     public static Tools.Point2 Center { get { return (Tools.Point2)(new Point(Screen.Width / 2, Screen.Height / 2)); } }
-    public static float AspectRatio { get { return (float)Width / (float)Height; } }
+    public static float AspectRatio { get { return (float)Width / Height; } }
 
     public static Point DefaultResolution { get; set; }
     public static float DefaultResolutionAspect { get; private set; }
@@ -179,8 +179,8 @@ public static class Screen
         sb.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, SamplerState.PointClamp, null, null);
         // Scale factors from the default resolution to the current client size; the smaller one
         // decides whether bars go above and below or at the sides.
-        float xFactor = (float)Screen.Window.ClientBounds.Width / (float)DefaultResolution.X;
-        float yFactor = (float)Screen.Window.ClientBounds.Height / (float)DefaultResolution.Y;
+        float xFactor = (float)Screen.Window.ClientBounds.Width / DefaultResolution.X;
+        float yFactor = (float)Screen.Window.ClientBounds.Height / DefaultResolution.Y;
 
         float width = Window.ClientBounds.Width;
         float height = Window.ClientBounds.Height;
@@ -192,12 +192,12 @@ public static class Screen
 
         if (xFactor < yFactor)
         {
-            int newHeight = (int)((float)Height / windowAspect / DefaultResolutionAspect);
+            int newHeight = (int)(Height / windowAspect / DefaultResolutionAspect);
             sb.Draw(target, new Microsoft.Xna.Framework.Rectangle(0, Height / 2 - newHeight / 2, Width, newHeight), Color.White);
         }
         else
         {
-            int newWidth = (int)((float)Width * windowAspect * DefaultResolutionAspect);
+            int newWidth = (int)(Width * windowAspect * DefaultResolutionAspect);
             sb.Draw(target, new Microsoft.Xna.Framework.Rectangle(Width / 2 - newWidth / 2, 0, newWidth, Height), Color.White);
         }
 

@@ -246,7 +246,7 @@ namespace Limit
 			foreach (var rect in rects)
 			{
 				position = ppos + new Vector2(rect.X, rect.Y);
-				scale = new Vector2((float)rect.Width / (float)texSource.Value.Width, (float)rect.Height / (float)texSource.Value.Height);
+				scale = new Vector2((float)rect.Width / texSource.Value.Width, (float)rect.Height / texSource.Value.Height);
 				base.Draw (sb);
 			}
 			

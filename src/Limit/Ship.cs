@@ -234,9 +234,6 @@ namespace Limit
 
 
             Vector2 aimSpot = target + targetVelocity * t;
-            Vector2 bulletPath = aimSpot - source;
-
-            float timeToImpact = bulletPath.Length() / sourceSpeed;
 
             Vector2 direction = aimSpot - source;
             direction.Normalize();

@@ -26,7 +26,7 @@ namespace Tools
             for (int i = 0; i < source.Length - 1; i++)
             {
                 for (int j = 0; j < subLevels; j++)
-                    result[i * subLevels + j] = Lerp(source[i], source[i + 1], (float)j / (float)subLevels);
+                    result[i * subLevels + j] = Lerp(source[i], source[i + 1], (float)j / subLevels);
             }
             // The phase never reaches 1 inside the loop, so the last source colour is written
             // here.
@@ -82,10 +82,10 @@ namespace Tools
         /// </summary>
         public static Color AlphaChange(this Color SourceColor, byte AlphaValue)
         {
-            float tR = (float)SourceColor.R / (float)SourceColor.A;
-            float tG = (float)SourceColor.G / (float)SourceColor.A;
-            float tB = (float)SourceColor.B / (float)SourceColor.A;
-            float s = ((float)AlphaValue / (float)255.0);
+            float tR = (float)SourceColor.R / SourceColor.A;
+            float tG = (float)SourceColor.G / SourceColor.A;
+            float tB = (float)SourceColor.B / SourceColor.A;
+            float s = (AlphaValue / 255f);
             return new Color(tR * s, tG * s, tB * s, s);
         }
 
@@ -109,7 +109,7 @@ namespace Tools
         public static byte DesaturateGray(Color color)
         {
             // The weights sum to 1, so the result stays within byte range. The cast truncates.
-            return (byte)((float)color.R * 0.299f + (float)color.G * 0.587f + (float)color.B * 0.114f);
+            return (byte)(color.R * 0.299f + color.G * 0.587f + color.B * 0.114f);
         }
     }
 }

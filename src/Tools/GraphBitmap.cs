@@ -8,7 +8,7 @@ namespace Tools
     {
         public Bitmap Bitmap { get; private set; }
         public GraphBitmap(int width, int height, byte R = 0, byte G = 0, byte B = 0)
-            : base(width, height, new Microsoft.Xna.Framework.Color((int)R, (int)G, (int)B))
+            : base(width, height, new Microsoft.Xna.Framework.Color(R, G, B))
         {
             Bitmap = new Bitmap(width, height);
         }

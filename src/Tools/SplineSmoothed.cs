@@ -119,8 +119,8 @@ namespace Tools
                 {
                     outputPoints.Add(
                     new Vector2(
-                        MathHelper.CatmullRom(input[i-1].StartPoint.X, input[i].StartPoint.X, input[i].EndPoint.X, input[i + 1].EndPoint.X, (1f / (float)itterations) * j),
-                        MathHelper.CatmullRom(input[i-1].StartPoint.Y, input[i].StartPoint.Y, input[i].EndPoint.Y, input[i + 1].EndPoint.Y, (1f / (float)itterations) * j)));
+                        MathHelper.CatmullRom(input[i-1].StartPoint.X, input[i].StartPoint.X, input[i].EndPoint.X, input[i + 1].EndPoint.X, (1f / itterations) * j),
+                        MathHelper.CatmullRom(input[i-1].StartPoint.Y, input[i].StartPoint.Y, input[i].EndPoint.Y, input[i + 1].EndPoint.Y, (1f / itterations) * j)));
                 }
             }
             for (int j = 0; j < outputPoints.Count-1; j++)

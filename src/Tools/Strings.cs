@@ -203,7 +203,7 @@ namespace Tools
 			string[] lines = text.Split('\n');
 			// Row comes from a fixed line height, clamped to the last line so a click below the
 			// text lands on it.
-			int LineNum = (int)Math.Min(((int)(mouseRelative.Y / precalcLineHeight)), lines.Length - 1);
+			int LineNum = Math.Min(((int)(mouseRelative.Y / precalcLineHeight)), lines.Length - 1);
 
 			int CharNum = 0;
 			line = lines[LineNum];

@@ -228,8 +228,8 @@ namespace Microsoft.Xna.Framework.Input
         public MouseEventArgs(MouseButton button, int x, int y, int delta)
         {
             _button = button;
-            X = (int)(x);
-            Y = (int)(y);
+            X = x;
+            Y = y;
             Delta = delta;
         }
 
